@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class HealthCommands : MonoBehaviour
+{
+    //receive the amount of dmg
+    public void TakeDamage(int _amount)
+    {
+        //verify if the hp can go lower
+        if (PlayerManager.instance.healthPoint - _amount >= 0)
+        {
+            //subtract the amount of dmg from the hp
+            PlayerManager.instance.healthPoint -= _amount;
+        }
+    }
+
+    //used when potion
+    public void Heal(int _amount)
+    {
+        //if the hp is under the max hp
+        if (PlayerManager.instance.healthPoint + _amount <= PlayerManager.instance.maxHealthPoint)
+        {
+            //the hp increase by the amount in paramter
+            PlayerManager.instance.healthPoint += _amount;
+        }
+    }
+}
