@@ -159,7 +159,7 @@ public class StoryDungeon : MonoBehaviour
                 wind.transform.position = Vector3.MoveTowards(wind.transform.position, windFinal.transform.position, 10f * Time.deltaTime);
                 dirt.transform.position = Vector3.MoveTowards(dirt.transform.position, dirtFinal.transform.position, 10f * Time.deltaTime);
 
-                if (fire.transform.position == fire2.transform.position && wind.transform.position == wind2.transform.position && dirt.transform.position == dirt3.transform.position)
+                if (fire.transform.position == fireFinal.transform.position && wind.transform.position == windFinal.transform.position && dirt.transform.position == dirtFinal.transform.position)
                 {
                     currentState += 1;
                 }
