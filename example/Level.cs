@@ -144,6 +144,8 @@ public static class Level
         TextOf(Make("Text", module.transform));
         Host.Set(Make("Usables", ui.transform).AddComponent<Usable_UI>(), "module", module);
 
+        // Before the Menu: its Update must run first, or the Escape that closes the Menu reopens it.
+        UseInteraction use = Make("UseInteraction", ui.transform).AddComponent<UseInteraction>();
         GameObject menu = Inactive("Menu", ui.transform);
         GameObject options = Inactive("Options", ui.transform);
         Host.Set(menu.AddComponent<Menu>(), "optionsGO", options);
@@ -166,7 +168,6 @@ public static class Level
         TextOf(Make("Text", jumpKey.transform));
         Host.Set(jumpKey.AddComponent<ChangeControls>(), "controlAssigned", ChangeControls.ControlList.JUMP);
 
-        UseInteraction use = Make("UseInteraction", ui.transform).AddComponent<UseInteraction>();
         Host.Set(use, "menu", menu);
         Host.Set(use, "potionUI", potionText);
         return ui;

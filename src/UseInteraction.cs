@@ -14,7 +14,7 @@ public class UseInteraction : MonoBehaviour
         if (Menu.menuActive) return;
         if(PlayerManager.instance.dead) return;
 
-        if (usePointer > usableList.Count && usableList.Count > 0)
+        if (usePointer >= usableList.Count && usableList.Count > 0)
         {
             usePointer--;
         }
