@@ -280,7 +280,9 @@ public static class Level
     {
         GameObject pillar = Host.Prefab("Pillar");
         pillar.layer = GroundLayer;
-        pillar.AddComponent<Rigidbody>().useGravity = false;
+        Rigidbody body = pillar.AddComponent<Rigidbody>();
+        body.useGravity = false;
+        body.constraints = RigidbodyConstraints.FreezeAll;
         Box(pillar, new Vector3(1, 2, 1));
         pillar.AddComponent<PillarSpawn>();
         return pillar;
@@ -422,7 +424,9 @@ public static class Level
     {
         EnemyManager manager = Enemies();
         GameObject parent = Make("Enemy", null, at);
-        Sphere(Make("Zone", parent.transform), 15).gameObject.AddComponent<CheckingCollider>();
+        GameObject zone = Make("Zone", parent.transform);
+        zone.tag = "TriggerZone";
+        Sphere(zone, 15).gameObject.AddComponent<CheckingCollider>();
         Transform[] checkPoints = { Make("CP1", parent.transform, new Vector3(-4, 0, 0)).transform, Make("CP2", parent.transform, new Vector3(4, 0, 0)).transform };
 
         GameObject enemy = Make(type.ToString(), parent.transform);
@@ -432,9 +436,10 @@ public static class Level
         enemy.AddComponent<Animator>();
         enemy.AddComponent<AudioSource>();
         GameObject detection = Make("DetectionRange", enemy.transform, new Vector3(0, 1, 0));
+        detection.tag = "TriggerZone";
         Sphere(detection, 1);
         detection.AddComponent<CheckingCollider>();
-        Sphere(Make("AttackRange", enemy.transform, new Vector3(0, 1, 0)), 1);
+        Sphere(Make("AttackRange", enemy.transform, new Vector3(0, 1, 0)), 1).tag = "TriggerZone";
         GameObject hitBox = Make("HitBox", enemy.transform);
         hitBox.tag = "EnemyHitBox";
         Box(hitBox, new Vector3(1, 2, 1), new Vector3(0, 1, 0), true);

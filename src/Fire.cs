@@ -15,10 +15,8 @@ public class Fire : Spell
         Vector3 spawnPos = transform.position;
         spawnPos += transform.forward + transform.up;
         Instantiate(spellEffect, spawnPos, transform.rotation);
-        // Cooldown goes to PlayerComportement3's static fields, where Earth and Wind write to
-        // playerController.
-        PlayerComportement3.spellCooldown = maxCooldown;
-        PlayerComportement3.activeSpellMaxCooldown = maxCooldown;
+        playerController.spellCooldown = maxCooldown;
+        playerController.activeSpellMaxCooldown = maxCooldown;
         transform.parent.parent.GetComponent<AudioSource>().PlayOneShot(AudioManager.instance.fireBall, 0.3f);
 
         return true;
@@ -30,8 +28,8 @@ public class Fire : Spell
         spawnPos += transform.forward + transform.up;
         // Uses the camera's rotation, so the ball follows the aim, including up and down.
         Instantiate(spellEffect, spawnPos, Camera.main.transform.rotation);
-        PlayerComportement3.spellCooldown = maxCooldown;
-        PlayerComportement3.activeSpellMaxCooldown = maxCooldown;
+        playerController.spellCooldown = maxCooldown;
+        playerController.activeSpellMaxCooldown = maxCooldown;
         transform.parent.parent.GetComponent<AudioSource>().PlayOneShot(AudioManager.instance.fireBall, 0.3f);
 
         return true;

@@ -138,7 +138,7 @@ public class GunRoll : MonoBehaviour
 
                     break;
                 default:
-                    GameObject.Find("Player").transform.Find("3rdPersonController").GetComponent<Controller>().activeSpell = Controller.ActiveSpell.NONE;
+                    GameObject.Find("Player").transform.Find("3rdPersonController").GetComponent<Controller2>().activeSpell = Controller2.ActiveSpell.NONE;
                     GameObject.Find("Player").transform.Find("3rdPersonController").GetComponent<Controller2>().changingSpear = true;
 
                     break;

@@ -16,7 +16,7 @@ public class SpearCollectible : MonoBehaviour
         panel = GameObject.Find("UICamera").transform.GetChild(0).GetChild(2).gameObject;
         panel.SetActive(false);
 
-        textUI = panel.GetComponentInChildren<Text>();
+        textUI = panel.GetComponentInChildren<Text>(true);
 
         belt = FindObjectOfType<GunRoll>().transform.GetChild(0).gameObject;
     }

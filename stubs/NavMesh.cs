@@ -54,7 +54,8 @@ namespace UnityEngine.AI
             return true;
         }
 
-        public void Move(Vector3 offset) { nextPosition = nextPosition + offset; }
+        // The agent stays on the mesh: only the flat part of the offset moves it.
+        public void Move(Vector3 offset) { nextPosition = nextPosition + Flat(offset); }
 
         static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0, v.z); }
 

@@ -366,6 +366,9 @@ namespace UnityEngine
                     {
                         if (other.isTrigger || other.attachedRigidbody == body || Ignored(own, other)) continue;
                         Vector3 push = own.WorldShape().Push(other.WorldShape());
+                        if ((k & RigidbodyConstraints.FreezePositionX) != 0) push.x = 0;
+                        if ((k & RigidbodyConstraints.FreezePositionY) != 0) push.y = 0;
+                        if ((k & RigidbodyConstraints.FreezePositionZ) != 0) push.z = 0;
                         if (push == Vector3.zero)
                         {
                             if (contacts.Contains((own, other)) && own.WorldShape().Push(other.WorldShape(), 0.01f) != Vector3.zero) touching.Add((own, other));
