@@ -80,6 +80,10 @@ public class Respawn : MonoBehaviour
                     hasRespawned = false;
                 }
             }
+            else
+            {
+                timer = 0f;
+            }
         }
     }
 
