@@ -80,10 +80,6 @@ public class Respawn : MonoBehaviour
                     hasRespawned = false;
                 }
             }
-            else
-            {
-                timer = 0f;
-            }
         }
     }
 

@@ -10,7 +10,7 @@ public class RespawnTests : Grotte
         GameObject go = Level.Make(name, null, at);
         go.tag = tag;
         Level.Box(go, new Vector3(4, 2, 1), center, true);
-        go.AddComponent<Respawn>();
+        if (tag == "spawner") go.AddComponent<Respawn>();
         return go;
     }
 
