@@ -59,7 +59,8 @@ namespace UnityEngine.AI
 
         static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0, v.z); }
 
-        // Each frame, when not stopped, it walks toward its destination at speed and turns toward it.
+        // Each frame, when not stopped, it walks toward its destination at speed and turns toward it,
+        // until it is within the stopping distance (a whole step, never past the destination).
         internal void Step(float dt)
         {
             if (!hasPath || isStopped || dt <= 0) return;
@@ -67,7 +68,7 @@ namespace UnityEngine.AI
             float left = to.magnitude - stoppingDistance;
             if (left <= 0 || to.magnitude < 1e-4f) return;
             Vector3 dir = to.normalized;
-            nextPosition = nextPosition + dir * Mathf.Min(speed * dt, left);
+            nextPosition = nextPosition + dir * Mathf.Min(speed * dt, to.magnitude);
             if (updateRotation && followTransform)
             {
                 Quaternion look = Quaternion.LookRotation(dir);
