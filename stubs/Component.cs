@@ -35,7 +35,6 @@ namespace UnityEngine
                 if (gameObject != null) Loop.Refresh(gameObject);
             }
         }
-        public bool isActiveAndEnabled { get { return running; } }
     }
 
     public class MonoBehaviour : Behaviour

@@ -130,7 +130,6 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 
     public class Sprite : Object
@@ -175,6 +174,5 @@ namespace UnityEngine.Video
         // The host ends the video.
         public void Stop() { isPlaying = false; }
         public void SetDirectAudioVolume(ushort trackIndex, float volume) { volumes[trackIndex] = volume; }
-        public float GetDirectAudioVolume(ushort trackIndex) { return volumes.TryGetValue(trackIndex, out float v) ? v : 1; }
     }
 }

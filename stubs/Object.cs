@@ -198,10 +198,4 @@ namespace UnityEngine
         public static CursorLockMode lockState { get; set; }
         public static bool visible { get; set; } = true;
     }
-
-    public static class Debug
-    {
-        public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogError(object message) { Console.Error.WriteLine(message); }
-    }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
 
         public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName); }
-        public static string LayerToName(int layer) { return names[layer]; }
         public static int GetMask(params string[] layerNames)
         {
             int m = 0;
@@ -38,7 +37,6 @@ namespace UnityEngine
             dir = direction.normalized;
         }
         public Vector3 direction { get { return dir; } set { dir = value.normalized; } }
-        public Vector3 GetPoint(float distance) { return origin + dir * distance; }
     }
 
     public struct RaycastHit
@@ -250,7 +248,6 @@ namespace UnityEngine
         public Vector3 angularVelocity { get; set; }
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1;
         public RigidbodyConstraints constraints { get; set; }
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
