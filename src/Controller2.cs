@@ -312,7 +312,7 @@ public class Controller2 : MonoBehaviour
         if(spellCooldown > 0)
         {
             spellCooldown -= Time.deltaTime;
-            activeSpellMaxCooldown = spells[(int)activeSpell].maxCooldown;
+            if (activeSpell != ActiveSpell.NONE) activeSpellMaxCooldown = spells[(int)activeSpell].maxCooldown;
             spellCooldownUI.fillAmount = spellCooldown / activeSpellMaxCooldown;
         }
 

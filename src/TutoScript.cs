@@ -451,7 +451,8 @@ public class TutoScript : MonoBehaviour
             case TutoState.SPELL:
                 if (other.CompareTag("Player"))
                 {
-                    Destroy(transform.parent.parent.Find("LookTuto").gameObject);
+                    if (transform.parent.parent.Find("LookTuto") != null)
+                        Destroy(transform.parent.parent.Find("LookTuto").gameObject);
 
                     UI.SetActive(false);
                 }

@@ -260,6 +260,27 @@ public class PlayerTests : Grotte
     }
 
     [Fact]
+    public void PickingTheStandardSpearDuringTheCooldownLetsThePlayerWalk()
+    {
+        Cast(Controller2.ActiveSpell.EARTH);
+        Host.RunSeconds(1);
+        Host.Hold(KeyCode.Tab);
+        Host.RunFrames(1);
+        for (int i = 0; i < 2; i++)
+        {
+            Host.Scroll(-1);
+            Host.RunSeconds(1.1f);
+        }
+        Host.Release(KeyCode.Tab);
+        Assert.Equal(Controller2.ActiveSpell.NONE, Player.activeSpell);
+        float x = Player.transform.position.x;
+        Host.Hold(KeyCode.Q);
+        Host.RunSeconds(0.5f);
+        Assert.True(Player.transform.position.x < x - 1);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void ShiftSprintsAtTwiceTheSpeedAndOffTheGroundThePlayerFallsThenIdles()
     {
         Host.Hold(KeyCode.LeftShift);

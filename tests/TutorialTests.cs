@@ -105,10 +105,10 @@ public class TutorialTests : Grotte
     [Fact]
     public void TheSpellChestAndHerbsPromptsShowOnTheirTriggers()
     {
-        GameObject look = null, dirt = null;
+        // LookTuto is gone since the weapon change step.
+        GameObject dirt = null;
         Host.Build(() =>
         {
-            look = Level.Make("LookTuto", tuto.transform);
             dirt = Part("Dirt", "SpellTuto", 5, new Vector3(8, 0, 0), 1);
             Part("Chest", "ChestTuto", 6, new Vector3(10, 0, 10), 1);
             Part("Herbs", "HerbsTuto", 3, new Vector3(-8, 0, 8), 1);
@@ -116,9 +116,11 @@ public class TutorialTests : Grotte
         });
         Host.RunFrames(1);
         Assert.StartsWith("Select the dirt spear", text.text);
+        ui.SetActive(true);
         Player.transform.position = dirt.transform.position;
         Host.RunFrames(2);
-        Assert.True(look == null);
+        Assert.False(ui.activeSelf);
+        Assert.Empty(Host.Errors);
         Player.transform.position = new Vector3(10, 0, 10);
         Host.RunFrames(2);
         Assert.True(ui.activeSelf);
