@@ -193,6 +193,10 @@ public static class Level
         GameObject model = Make("Model", body.transform);
         Animator animator = model.AddComponent<Animator>();
         model.AddComponent<EventFunctions>();
+        // The attack clips arm the spear a moment after they start.
+        Host.ClipEvent(animator, "Attack", "CallCanDamage", 0.3f);
+        Host.ClipEvent(animator, "Attack2", "CallCanDamage", 0.2f);
+        Host.ClipEvent(animator, "Attack3", "CallCanDamage", 0.3f);
 
         var meshes = new[] { new Mesh(), new Mesh(), new Mesh(), new Mesh() };
         var materials = new[] { new Material("Standard"), new Material("Dirt"), new Material("Fire"), new Material("Air") };

@@ -9,7 +9,18 @@ namespace UnityEngine
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
-        public void SetBool(string name, bool value) { bools[name] = value; }
+        // The clips' animation events the host declares: a parameter turning on sends the method to
+        // the object's scripts after the delay, as its clip would.
+        internal readonly List<(string parameter, string method, float delay)> clipEvents = new List<(string, string, float)>();
+        readonly List<(string method, float due)> dueEvents = new List<(string, float)>();
+
+        public void SetBool(string name, bool value)
+        {
+            if (value && !GetBool(name))
+                foreach (var e in clipEvents)
+                    if (e.parameter == name) dueEvents.Add((e.method, Time.time + e.delay));
+            bools[name] = value;
+        }
         public bool GetBool(string name) { return bools.TryGetValue(name, out bool b) && b; }
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { return floats.TryGetValue(name, out float f) ? f : 0; }
@@ -21,6 +32,16 @@ namespace UnityEngine
         public void Play(string stateName) { playedState = stateName; }
         public void Play(string stateName, int layer) { playedState = stateName; }
         public void Play(string stateName, int layer, float normalizedTime) { playedState = stateName; }
+
+        void Update()
+        {
+            foreach (var e in dueEvents.ToArray())
+                if (e.due <= Time.time)
+                {
+                    dueEvents.Remove(e);
+                    Loop.Send(gameObject, e.method);
+                }
+        }
     }
 
     public class AudioClip : Object

@@ -19,9 +19,7 @@ public class EnemyTests : Grotte
     internal static void Strike()
     {
         Host.Press(KeyCode.Mouse0);
-        Host.RunFrames(3);
-        Host.AnimationEvent(Player.transform.Find("Model").gameObject, "CallCanDamage");
-        Host.RunSeconds(0.1f);
+        Host.RunSeconds(0.4f);
     }
 
     [Fact]
@@ -56,7 +54,7 @@ public class EnemyTests : Grotte
         Assert.Equal(1, Played(e, "EnemyDeath"));
         Host.RunSeconds(9.5f);
         Assert.NotNull(GameObject.Find("Enemy"));
-        Host.RunSeconds(0.5f);
+        Host.RunSeconds(0.6f);
         Assert.Null(GameObject.Find("Enemy"));
         Assert.Empty(Host.Errors);
     }

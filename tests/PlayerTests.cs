@@ -41,19 +41,18 @@ public class PlayerTests : Grotte
         Host.RunSeconds(0.2f);
         Assert.Equal(Controller2.PlayerState.ATTACK, Player.state);
         Assert.True(Player.transform.forward == Vector3.left);
+        Assert.Equal(15, near.data.hp);
         Host.Press(KeyCode.Mouse0);
-        Host.RunSeconds(0.7f);
+        Host.RunSeconds(0.2f);
         Assert.True(Anim.GetBool("Attack2"));
-        Host.Press(KeyCode.Mouse0);
-        Host.RunFrames(2);
-        Assert.True(Anim.GetBool("Attack3"));
-
-        Host.AnimationEvent(Anim.gameObject, "CallCanDamage");
-        Host.RunFrames(2);
+        // The first clip's event has armed the spear.
         Assert.Equal(10, near.data.hp);
         Assert.Equal(EnemyManager.EnemyState.HIT, near.data.state);
         Host.RunSeconds(0.5f);
         Assert.True(near.transform.position.x < 1.5f && near.transform.position.y == 0);
+        Host.Press(KeyCode.Mouse0);
+        Host.RunFrames(2);
+        Assert.True(Anim.GetBool("Attack3"));
         Assert.Empty(Host.Errors);
     }
 
