@@ -1,5 +1,6 @@
 // The host's part: the level "grotte" built in code the way the game's scene holds it, with
 // blank placeholders for the meshes, materials, sprites and sounds the inspector would give.
+using System.Collections.Generic;
 using Cinemachine;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -17,6 +18,14 @@ public static class Level
         Host.NameLayer(WallLayer, "Wall");
         Host.NameLayer(EnemyLayer, "Enemy");
         Host.RegisterScene("grotte", Build);
+    }
+
+    // What the scene wires to each button's click, in the order they are built (later ones lie on top).
+    public static readonly List<(Button button, System.Action click)> Clicks = new List<(Button, System.Action)>();
+
+    static void Wire(GameObject go, System.Action click)
+    {
+        Clicks.Add((go.AddComponent<Button>(), click));
     }
 
     public static GameObject Player { get { return GameObject.Find("Player"); } }
@@ -79,6 +88,7 @@ public static class Level
 
     public static void Build()
     {
+        Clicks.Clear();
         Make("Ground", null, new Vector3(0, -0.5f, 0)).layer = GroundLayer;
         Box(GameObject.Find("Ground"), new Vector3(200, 1, 200));
         GameObject wall = Make("Wall", null, new Vector3(0, 3, 30));
@@ -111,6 +121,8 @@ public static class Level
         TurnOnFire fire = torch.AddComponent<TurnOnFire>();
         fire.otherFires = new TurnOnFire[0];
         fire.fireFX = Make("Flame", torch.transform, new Vector3(0, 2, 0)).AddComponent<ParticleSystem>();
+
+        Make("EventSystem").AddComponent<EventSystem>();
     }
 
     static GameObject BuildUI(out Image spellUI, out Image cooldownUI, out Text potionText, out GameObject gameOverObject)
@@ -133,9 +145,9 @@ public static class Level
         gameOverObject = Inactive("GameOver", ui.transform);
         Image fade = Make("Fade", gameOverObject.transform).AddComponent<Image>();
         fade.color = new Color(1, 1, 1, 0);
-        Inactive("Continue", gameOverObject.transform).AddComponent<Button>();
-        Inactive("Quit", gameOverObject.transform).AddComponent<Button>();
         GameOver gameOver = gameOverObject.AddComponent<GameOver>();
+        Wire(Inactive("Continue", gameOverObject.transform), gameOver.Continue);
+        Wire(Inactive("Quit", gameOverObject.transform), gameOver.Quit);
         Host.Set(gameOver, "fade", fade);
         Host.Set(gameOver, "UI", hud);
 
@@ -148,9 +160,18 @@ public static class Level
         UseInteraction use = Make("UseInteraction", ui.transform).AddComponent<UseInteraction>();
         GameObject menu = Inactive("Menu", ui.transform);
         GameObject options = Inactive("Options", ui.transform);
-        Host.Set(menu.AddComponent<Menu>(), "optionsGO", options);
-        options.AddComponent<Options>().audioMixer = new AudioMixer("Master", "Music", "Player", "Enemy", "SFX");
-        Make("Tabs", options.transform);
+        Menu menuScript = menu.AddComponent<Menu>();
+        Host.Set(menuScript, "optionsGO", options);
+        Wire(Make("Play", menu.transform), menuScript.Play);
+        Wire(Make("Options", menu.transform), menuScript.Options);
+        Wire(Make("Quit", menu.transform), menuScript.Quit);
+        Options optionsScript = options.AddComponent<Options>();
+        optionsScript.audioMixer = new AudioMixer("Master", "Music", "Player", "Enemy", "SFX");
+        GameObject tabs = Make("Tabs", options.transform);
+        Wire(Make("SoundTab", tabs.transform), () => optionsScript.Tab(1));
+        Wire(Make("ControlsTab", tabs.transform), () => optionsScript.Tab(2));
+        Wire(Make("Quit", tabs.transform), optionsScript.Quit);
+        System.Action<float>[] volumes = { optionsScript.MainVolume, optionsScript.MusicVolume, optionsScript.CharactersVolume, optionsScript.SFXVolume };
         GameObject sound = Make("Sound", options.transform);
         string[] steps = { "MASTER", "MUSIC", "CHARACTER", "SFX" };
         for (int i = 0; i < steps.Length; i++)
@@ -160,13 +181,16 @@ public static class Level
             VolumeButtonColor color = step.AddComponent<VolumeButtonColor>();
             Host.Set(color, "type", (VolumeButtonColor.audioEnum)i);
             Host.Set(color, "value", -20f);
+            System.Action<float> volume = volumes[i];
+            Wire(step, () => volume(-20f));
         }
         GameObject controls = Inactive("Controls", options.transform);
         GameObject jumpKey = Make("JumpKey", controls.transform);
         jumpKey.AddComponent<Image>();
-        jumpKey.AddComponent<Button>();
         TextOf(Make("Text", jumpKey.transform));
-        Host.Set(jumpKey.AddComponent<ChangeControls>(), "controlAssigned", ChangeControls.ControlList.JUMP);
+        ChangeControls change = jumpKey.AddComponent<ChangeControls>();
+        Host.Set(change, "controlAssigned", ChangeControls.ControlList.JUMP);
+        Wire(jumpKey, change.activeChange);
 
         Host.Set(use, "menu", menu);
         Host.Set(use, "potionUI", potionText);

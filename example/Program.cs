@@ -1,7 +1,7 @@
 // The start: builds the level "grotte", then plays it from typed lines. Each line names keys to
-// hold (Z), keys to tap once (tap:Space), a scroll (scroll:-1) or a mouse move (mouse:5,0), and
-// ends with how many frames to run (60 frames are one second). After each line it prints what a
-// player would see.
+// hold (Z), keys to tap once (tap:Space), a scroll (scroll:-1), a mouse move (mouse:5,0) or a
+// click on a shown button (click:Continue), and ends with how many frames to run (60 frames are
+// one second). After each line it prints what a player would see.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -34,11 +34,13 @@ public static class Program
     {
         int frames = 1;
         var named = new List<KeyCode>();
+        var clicks = new List<Action>();
         foreach (string word in line.Split(' ', StringSplitOptions.RemoveEmptyEntries))
         {
             if (int.TryParse(word, out int n)) frames = n;
             else if (word.StartsWith("tap:")) Host.Press(Key(word.Substring(4)));
             else if (word.StartsWith("scroll:")) Host.Scroll(float.Parse(word.Substring(7), CultureInfo.InvariantCulture));
+            else if (word.StartsWith("click:")) clicks.Add(Button(word.Substring(6)));
             else if (word.StartsWith("mouse:"))
             {
                 string[] xy = word.Substring(6).Split(',');
@@ -58,7 +60,17 @@ public static class Program
                 Host.Hold(key);
                 held.Add(key);
             }
+        EventSystem.clicks.AddRange(clicks);
         Host.RunFrames(frames);
+    }
+
+    // What the scene wires to the shown button of that name, the one on top where several are shown.
+    static Action Button(string name)
+    {
+        Action found = null;
+        foreach (var (button, click) in Level.Clicks)
+            if (button != null && button.name == name && button.gameObject.activeInHierarchy && button.enabled && button.interactable) found = click;
+        return found ?? throw new ArgumentException("no shown button named " + name);
     }
 
     static KeyCode Key(string name)
@@ -98,9 +110,10 @@ public static class Program
             if (text != null && text.text.Length > 1) s.Append("\ntext: " + text.text.Replace("\n", " "));
         }
         var open = new List<string>();
-        foreach (string name in new[] { "Menu", "Options", "GameOver", "Belt" })
-            if (GameObject.Find(name) != null) open.Add(name);
+        foreach (string path in new[] { "UI/Menu", "UI/Options", "UI/GameOver", "BeltPivot/Belt" })
+            if (GameObject.Find(path) != null) open.Add(path.Substring(path.IndexOf('/') + 1));
         if (open.Count > 0) s.Append("\nopen: " + string.Join(", ", open));
+        if (manager == null) s.Insert(0, "scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         return s.ToString();
     }
 }
