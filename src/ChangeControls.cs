@@ -77,7 +77,7 @@ public class ChangeControls : MonoBehaviour
     if (changeControl) {
       Event e = Event.current;
 
-      if (e.isKey || e.isMouse) {
+      if (e.isKey || e.type == EventType.MouseDown) {
         switch (controlAssigned) {
           case ControlList.UP:
             Controller2.Controls.up = e.isKey ? e.keyCode : KeyCode.Mouse0 + e.button;

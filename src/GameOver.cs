@@ -51,7 +51,8 @@ public class GameOver : MonoBehaviour
         Cursor.visible = false;
         string currentScene = SceneManager.GetActiveScene().name;
         // In "grotte" the player and this UI root are destroyed before the reload; in other scenes
-        // the player is revived at full health and kept.
+        // the player is revived at full health and kept, and the fade and buttons are cleared for
+        // the next death.
         if (currentScene == "grotte")
         {
             Destroy(PlayerManager.instance.gameObject);
@@ -61,6 +62,9 @@ public class GameOver : MonoBehaviour
         {
             PlayerManager.instance.dead = false;
             PlayerManager.instance.healthPoint = PlayerManager.instance.maxHealthPoint;
+            fade.color = new Color(fade.color.r, fade.color.g, fade.color.b, 0);
+            for (int i = 0; i < transform.childCount; i++)
+                transform.GetChild(i).gameObject.SetActive(transform.GetChild(i) == fade.transform);
             gameObject.SetActive(false);
         }
 

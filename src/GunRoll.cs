@@ -168,7 +168,7 @@ public class GunRoll : MonoBehaviour
     public void ActivateDescription(bool _activation)
     {
 
-        Ray ray = new Ray(UICamera.transform.position, Vector3.forward);
+        Ray ray = new Ray(UICamera.transform.position, UICamera.transform.forward);
             
         if (Physics.Raycast(ray, out RaycastHit rayhit))
         {

@@ -11,6 +11,11 @@ public class HealthCommands : MonoBehaviour
             //subtract the amount of dmg from the hp
             PlayerManager.instance.healthPoint -= _amount;
         }
+        //if not, the hp stops at 0
+        else
+        {
+            PlayerManager.instance.healthPoint = 0;
+        }
     }
 
     //used when potion
@@ -21,6 +26,11 @@ public class HealthCommands : MonoBehaviour
         {
             //the hp increase by the amount in paramter
             PlayerManager.instance.healthPoint += _amount;
+        }
+        //if not, the hp stops at the max hp
+        else
+        {
+            PlayerManager.instance.healthPoint = PlayerManager.instance.maxHealthPoint;
         }
     }
 }

@@ -15,9 +15,8 @@ public class OpenChest : MonoBehaviour
         if (open)
         {
             t += Time.deltaTime;
-            // The lid turns one degree per frame, so the angle reached in 1.2 s depends on the
-            // frame rate.
-            lid.transform.Rotate(Vector3.left, Space.Self);
+            // The lid turns 60 degrees a second, so it reaches 72 degrees in 1.2 s.
+            lid.transform.Rotate(Vector3.left * 60 * Time.deltaTime, Space.Self);
             if (t > 1.2f)
             {
                 foreach (var loot in loots)

@@ -52,6 +52,7 @@ public class PlayerComportement3 : MonoBehaviour
     public Spell[] spells;
     public ActiveSpell activeSpell;
     float spellTime;
+    private bool spellKeyUp;
     private DashDirection dashDirection = DashDirection.NONE;
 
     public static float spellCooldown;
@@ -98,6 +99,7 @@ public class PlayerComportement3 : MonoBehaviour
                 Dash();
                 break;
         }
+        spellKeyUp = false;
 
         characterController.Move(targetDirection * Time.deltaTime);
     }
@@ -118,6 +120,7 @@ public class PlayerComportement3 : MonoBehaviour
     void Update()
     {
         if (state == PlayerState.DEATH) return;
+        if (Input.GetKeyUp(KeyCode.E)) spellKeyUp = true;
         if(state == PlayerState.AIMING && !Input.GetButton("Fire2"))
         {
             focusPower = 1;
@@ -238,6 +241,7 @@ public class PlayerComportement3 : MonoBehaviour
                     else
                     {
                         triggerTimer[1] = true;
+                        timerDoubleTap = 0f;
                     }
                 }
 
@@ -258,6 +262,7 @@ public class PlayerComportement3 : MonoBehaviour
                     else
                     {
                         triggerTimer[2] = true;
+                        timerDoubleTap = 0f;
                     }
                 }
 
@@ -497,6 +502,9 @@ public class PlayerComportement3 : MonoBehaviour
 
     void Dash()
     {
+        oneAttack = false;
+        playerAnim.setAttack(false);
+        selectedSpear.GetComponent<Spear>().TrailSpear.Stop();
         timerDoubleTap = 0f;
         triggerTimer[1] = false;
         triggerTimer[2] = false;
@@ -550,11 +558,11 @@ public class PlayerComportement3 : MonoBehaviour
                 lookDir.x *= 50;
                 lookDir.z *= 50;
 
-                transform.LookAt(lookDir);
+                transform.LookAt(lookDir + new Vector3(transform.position.x, 0, transform.position.z));
             }
         }
 
-        if (Input.GetKeyUp(KeyCode.E))
+        if (spellKeyUp)
         {
             if (spellTime < 0.2f)
             {
@@ -572,7 +580,7 @@ public class PlayerComportement3 : MonoBehaviour
 
     public void MovePlayer(Transform _target)
     {
-        characterController.Move(_target.position);
+        characterController.Move(_target.position - transform.position);
     }
 
     public CharacterController GetController()

@@ -70,8 +70,9 @@ public class PlayerManager : MonoBehaviour
         //if not
         else
         {
-            //destroy the script
+            //destroy the script and its UI
             Destroy(gameObject);
+            Destroy(UI);
         }
     }
 

@@ -80,6 +80,11 @@ public class Respawn : MonoBehaviour
                     hasRespawned = false;
                 }
             }
+            // Every instance counts the sequence here, so each starts the next one from 0.
+            else
+            {
+                timer = 0f;
+            }
         }
     }
 

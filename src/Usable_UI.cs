@@ -12,7 +12,8 @@ public class Usable_UI : MonoBehaviour
 
     private void Awake()
     {
-        instance = this;
+        // A second UI, loaded with a second player, goes with it and leaves the kept one in place.
+        if (instance == null) instance = this;
     }
 
     private void Update()

@@ -14,7 +14,7 @@ public class UseInteraction : MonoBehaviour
         if (Menu.menuActive) return;
         if(PlayerManager.instance.dead) return;
 
-        if (usePointer >= usableList.Count && usableList.Count > 0)
+        while (usePointer >= usableList.Count && usableList.Count > 0)
         {
             usePointer--;
         }
@@ -43,9 +43,9 @@ public class UseInteraction : MonoBehaviour
         {
             if(usableList.Count > 0)
             {
-                usableList[usePointer].Use();
+                bool used = usableList[usePointer].Use();
 
-                if (usePointer > 0) usePointer--;
+                if (used && usePointer > 0) usePointer--;
 
 
                 if (usableList.Count > 0) Usable_UI.instance.IsUsable(usePointer);

@@ -24,16 +24,16 @@ public class WindPivot : MonoBehaviour
             for (int i = 0; i < bridge.Length; i++)
             {
                 bridge[i].transform.Rotate(Vector3.up, Time.deltaTime * 90 / (3));
-                if (timer >= 1)
-                    transform.Rotate(Vector3.right, Time.deltaTime * angleSpeed / timer);
-                else
-                    transform.Rotate(Vector3.right, Time.deltaTime * angleSpeed * timer);
-                if (timer > 3)
-                {
-                    activatePulse = false;
-                    soundPlayed = false;
-                    timer = 0;
-                }
+            }
+            if (timer >= 1)
+                transform.Rotate(Vector3.right, Time.deltaTime * angleSpeed / timer);
+            else
+                transform.Rotate(Vector3.right, Time.deltaTime * angleSpeed * timer);
+            if (timer > 3)
+            {
+                activatePulse = false;
+                soundPlayed = false;
+                timer = 0;
             }
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input, KeyCode, Event and Time (not the engine); the host feeds the keys each frame.
+// Stand-in for Unity's Input, KeyCode, Event, EventType and Time (not the engine); the host feeds the keys each frame.
 using System;
 using System.Collections.Generic;
 
@@ -21,7 +21,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
-        static readonly List<KeyCode> pressOrder = new List<KeyCode>();
+        static readonly List<(KeyCode key, bool press)> pressOrder = new List<(KeyCode, bool)>();
         internal static readonly List<(int frames, KeyCode key, bool press)> pending = new List<(int, KeyCode, bool)>();
         internal static Vector2 nextScroll, nextMouse;
         static Vector2 mouseMove;
@@ -93,9 +93,13 @@ namespace UnityEngine
                 if (p.press && held.Add(p.key))
                 {
                     down.Add(p.key);
-                    pressOrder.Add(p.key);
+                    pressOrder.Add((p.key, true));
                 }
-                else if (!p.press && held.Remove(p.key)) up.Add(p.key);
+                else if (!p.press && held.Remove(p.key))
+                {
+                    up.Add(p.key);
+                    pressOrder.Add((p.key, false));
+                }
             }
             mouseScrollDelta = nextScroll;
             mouseMove = nextMouse;
@@ -105,10 +109,11 @@ namespace UnityEngine
 
         internal static IEnumerable<Event> Events()
         {
-            foreach (KeyCode key in pressOrder.ToArray())
+            foreach (var (key, press) in pressOrder.ToArray())
             {
                 bool mouse = key >= KeyCode.Mouse0 && key <= KeyCode.Mouse6;
-                yield return new Event { isKey = !mouse, isMouse = mouse, keyCode = mouse ? KeyCode.None : key, button = mouse ? key - KeyCode.Mouse0 : 0 };
+                EventType type = mouse ? (press ? EventType.MouseDown : EventType.MouseUp) : (press ? EventType.KeyDown : EventType.KeyUp);
+                yield return new Event { type = type, isKey = !mouse, isMouse = mouse, keyCode = mouse ? KeyCode.None : key, button = mouse ? key - KeyCode.Mouse0 : 0 };
             }
         }
 
@@ -124,9 +129,12 @@ namespace UnityEngine
         }
     }
 
+    public enum EventType { MouseDown, MouseUp, KeyDown, KeyUp }
+
     public class Event
     {
         public static Event current { get; internal set; }
+        public EventType type { get; internal set; }
         public bool isKey { get; internal set; }
         public bool isMouse { get; internal set; }
         public KeyCode keyCode { get; internal set; }

@@ -57,12 +57,9 @@ public class HealthTests : Grotte
     {
         HealthCommands commands = Level.Make("Commands").AddComponent<HealthCommands>();
         commands.TakeDamage(5);
-        commands.Heal(6);
-        Assert.Equal(15, Manager.healthPoint);
-        commands.Heal(5);
+        commands.Heal(3);
+        Assert.Equal(18, Manager.healthPoint);
         commands.TakeDamage(21);
-        Assert.Equal(20, Manager.healthPoint);
-        commands.TakeDamage(20);
         Assert.Equal(0, Manager.healthPoint);
     }
 
@@ -135,6 +132,23 @@ public class HealthTests : Grotte
         Assert.False(manager);
         Assert.False(over);
         Assert.Equal(0, StoryDungeon.currentState);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void ASceneHoldingItsOwnPlayerLoadedTwiceKeepsOneUIAndItsPrompts()
+    {
+        Host.RegisterScene("Dungeon", Level.Build);
+        for (int i = 0; i < 2; i++)
+        {
+            SceneManager.LoadScene("Dungeon");
+            Host.RunFrames(2);
+        }
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "UI" && t.parent == null);
+        Assert.Equal(2, Object.FindObjectsOfType<Transform>().Count(t => t.name == "UICamera"));
+        PlayerManager.instance.transform.Find("3rdPersonController").position = new Vector3(3, 0, 3);
+        Host.RunFrames(2);
+        Assert.Equal(1, GameObject.Find("Usables").transform.childCount);
         Assert.Empty(Host.Errors);
     }
 }

@@ -112,6 +112,15 @@ public class MenuTests : Grotte, IDisposable
         Tap(KeyCode.Mouse2);
         Assert.Equal(KeyCode.Mouse2, Controller2.Controls.jump);
         Assert.Equal("Mouse2", text.text);
+
+        // The click that opens the rebind ends with its mouse-up in the same frame.
+        Host.Hold(KeyCode.Mouse0);
+        Host.RunFrames(1);
+        Host.Release(KeyCode.Mouse0);
+        EventSystem.clicks.Add(change.activeChange);
+        Host.RunFrames(1);
+        Assert.Equal(KeyCode.Mouse2, Controller2.Controls.jump);
+        Assert.Equal(Color.red, change.GetComponent<Image>().color);
         Assert.Empty(Host.Errors);
     }
 }

@@ -339,6 +339,36 @@ public class PlayerTests : Grotte
     }
 
     [Fact]
+    public void PlayerComportement3DashEndsItsAttackEFacesTheCameraAndCastsOnceAndMovePlayerReachesItsTarget()
+    {
+        PlayerComportement3 p = null;
+        Host.Build(() => p = PlayerScene.Comportement(new Vector3(20, 1, 0)));
+        Player.enabled = false;
+        p.spells = Player.GetComponentsInChildren<Spell>();
+        Host.RunFrames(2);
+        Host.Press(KeyCode.Mouse0);
+        Host.RunFrames(10);
+        Host.Press(KeyCode.Alpha1);
+        Host.RunSeconds(1.1f);
+        Assert.Equal(PlayerComportement3.PlayerState.IDLE, p.state);
+        Assert.False(p.GetComponent<Animator>().GetBool("isAttacking"));
+
+        Host.FrameStep = 0.04f;
+        Host.Press(KeyCode.E);
+        Host.RunFrames(3);
+        Assert.Single(Host.Played(Player.GetComponent<AudioSource>()), c => c.name == "Pillar");
+        Host.Hold(KeyCode.E);
+        Host.RunSeconds(0.4f);
+        Vector3 ahead = Camera.main.transform.forward;
+        ahead.y = 0;
+        Assert.True(Vector3.Angle(ahead, p.transform.forward) < 1);
+
+        p.MovePlayer(Level.Make("Target", null, new Vector3(20, 1, 3)).transform);
+        Assert.True(Vector3.Distance(p.transform.position, new Vector3(20, 1, 3)) < 0.1f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void TheOlderLookersTurnOnTheMouseAndPlayerMovementWalksOnW()
     {
         PlayerMovement mover = null;

@@ -69,6 +69,7 @@ public class RespawnTests : Grotte
             Zone("Checkpoint1", "Checkpoint", new Vector3(-3, 0, 2), new Vector3(3, 0, 0));
             Zone("Checkpoint2", "Checkpoint", new Vector3(-3, 0, 4), new Vector3(3, 0, 0));
             Zone("Spawner", "spawner", new Vector3(0, 0, -10), new Vector3(0, 0, 16));
+            Zone("OtherSpawner", "spawner", new Vector3(30, 0, 0), Vector3.zero);
         });
         Host.OpenScene("Dungeon");
         WalkIn(1.2f);

@@ -47,15 +47,21 @@ public class UseTests : Grotte
     }
 
     [Fact]
-    public void SteppingOutOfThePickedSecondLeavesFOnTheFirst()
+    public void SteppingOutOfThePickedLastTwoLeavesFOnTheFirst()
     {
         Object.Instantiate(PotionPrefab(), new Vector3(3, 0, 4), Quaternion.identity);
-        At(3, 3);
-        Host.Scroll(-1);
-        Host.RunFrames(1);
-        At(3, 2);
-        Assert.Single(UseInteraction.usableList);
+        Object.Instantiate(PotionPrefab(), new Vector3(3, 0, 5), Quaternion.identity);
+        At(3, 4);
+        for (int i = 0; i < 2; i++)
+        {
+            Host.Scroll(-1);
+            Host.RunFrames(1);
+        }
+        // F in the frame in which both leave.
+        Host.FrameStep = 0.02f;
+        Player.transform.position = new Vector3(3, 0, 2);
         Use();
+        Assert.Empty(UseInteraction.usableList);
         Assert.Equal(1, PlayerManager.instance.nbPotions);
         Assert.False(GameObject.Find("Potion"));
         Assert.Empty(Host.Errors);
