@@ -118,7 +118,11 @@ public class BasicEnemyAI : MonoBehaviour
             if (hit.transform != target.transform || Vector3.Angle(target.transform.position - transform.position, transform.forward) >= 30f) {
               waitTime = 0f;
               patrol = true;
-              target = checkpoints[0];
+              agent.stoppingDistance = 0f;
+              if (checkpoints.Length != 0) {
+                target = checkpoints[0];
+                agent.destination = target.transform.position;
+              }
               return;
             }
           }

@@ -63,8 +63,8 @@ public class BossComportment : MonoBehaviour
                 music.volume -= .005f;
 
                 timerFade += Time.deltaTime;
-                // The fade bool is set only in frames whose timer falls between 4 and 4.1 s.
-                if(timerFade > 4 && timerFade < 4.1f) {
+                // The fade bool is set in every frame once the timer passes 4 s.
+                if(timerFade > 4) {
                     fade.SetBool("isFading",true);
                 }
             }
@@ -210,6 +210,6 @@ public class BossComportment : MonoBehaviour
         Quaternion myRotation = new Quaternion();
         myRotation.eulerAngles = new Vector3(-90,0,90);
         // The spawned effect is destroyed after 3 s.
-        Destroy(Instantiate(seismeFX,transform.position,myRotation),3);
+        Destroy(Instantiate(seismeFX,transform.position,myRotation).gameObject,3);
     }
 }

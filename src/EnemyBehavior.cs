@@ -49,8 +49,8 @@ public class EnemyBehavior : MonoBehaviour
     }
     private void Start()
     {
-        // An EnemyManager must exist in the scene, or this loop never ends.
-        while (manager == null)
+        // An EnemyManager must exist in the scene, or manager stays null and Start fails below.
+        if (manager == null)
         {
             manager = FindObjectOfType<EnemyManager>();
         }

@@ -73,7 +73,7 @@ public class EnemyManager : MonoBehaviour
         {
             // A max step of deltaTime radians turns the enemy at most 1 radian per second.
             Vector3 newDirection = Vector3.RotateTowards(_enemy.transform.forward, _enemy.target.position - _enemy.transform.position, Time.deltaTime * 1, 0.0f);
-            newDirection.x = _enemy.transform.rotation.x;
+            newDirection.y = 0;
             _enemy.transform.rotation = Quaternion.LookRotation(newDirection);
             // The target's parent must hold a PlayerManager. Once the player's health is 0, the
             // enemy only keeps facing them.
@@ -148,6 +148,7 @@ public class EnemyManager : MonoBehaviour
             else return;
         }
         // This is reached only after a state change, so BehaviorManager selects the next handler.
+        _enemy.data.timer = 0;
         _enemy.genericUpdate = BehaviorManager;
     }
 
@@ -159,7 +160,7 @@ public class EnemyManager : MonoBehaviour
     public void Attack(EnemyBehavior _enemy)
     {
         Vector3 newDirection = Vector3.RotateTowards(_enemy.transform.forward, _enemy.target.position - _enemy.transform.position, Time.deltaTime * 1, 0.0f);
-        newDirection.x = _enemy.transform.rotation.x;
+        newDirection.y = 0;
         _enemy.transform.rotation = Quaternion.LookRotation(newDirection);
         if (_enemy.data.timer >= _enemy.data.attackTime)
         {

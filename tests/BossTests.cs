@@ -51,7 +51,7 @@ public class BossTests : Fresh
         Event("BossBodySlamT");
         Host.RunFrames(2);
         Event("BossBodySlamF");
-        Assert.Equal(17, Health);
+        Assert.Equal(14, Health);
 
         EnemyTests.Strike();
         Assert.Equal(5, b.hp);
@@ -86,6 +86,7 @@ public class BossTests : Fresh
         BossComportment b = Enter();
         Until(() => Host.Get<int>(b, "paternCount") != 0);
         Until(() => !b.fightStart);
+        Player.position = b.transform.position + new Vector3(1.5f, 0, 0);
         Vector3 at = b.transform.position;
         Host.RunSeconds(1);
         EnemyTests.Strike();

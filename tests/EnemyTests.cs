@@ -82,6 +82,30 @@ public class EnemyTests : Grotte
     }
 
     [Fact]
+    public void EnemyTurnsToAPlayerAtItsSideWhileStrikingAndWaiting()
+    {
+        EnemyBehavior e = Enemy;
+        Walk(KeyCode.Z, 2.5f);
+        Host.RunSeconds(2.1f);
+        Player.transform.position = e.transform.position + new Vector3(1.5f, 0, 0);
+        Host.RunSeconds(0.8f);
+        Assert.Equal(S.ATTACK, e.data.state);
+        Assert.True(Vector3.Angle(e.transform.forward, Vector3.right) < 60);
+        Host.RunSeconds(1);
+        Assert.Equal(S.IDLE, e.data.state);
+        Assert.True(Vector3.Angle(e.transform.forward, Vector3.right) < 1);
+        Assert.Equal(18, PlayerManager.instance.healthPoint);
+    }
+
+    [Fact]
+    public void AnEnemyStartingWhereNoManagerIsFoundDoesNotHangTheFrame()
+    {
+        Host.Build(() => Level.BuildEnemy(new Vector3(0, 0, -20)).manager = null);
+        GameObject.Find("EnemyManager").SetActive(false);
+        Assert.True(System.Threading.Tasks.Task.Run(() => Host.RunFrames(2)).Wait(5000));
+    }
+
+    [Fact]
     public void AWallHidesThePlayer()
     {
         EnemyBehavior e = null;
@@ -167,6 +191,12 @@ public class EnemyTests : Grotte
         Host.RunSeconds(2);
         Assert.Equal(16, PlayerManager.instance.healthPoint);
         Assert.Contains(Host.Played(ai.audioSource), c => c.name == "OldAttack0");
+        Player.transform.position = new Vector3(0, 0, 45);
+        Host.RunSeconds(6);
+        Assert.Equal("A", ai.target.name);
+        Assert.True(Vector3.Distance(ai.transform.position, new Vector3(0, 0, 7)) < 0.2f);
+        Host.RunSeconds(3);
+        Assert.Equal("B", ai.target.name);
         Assert.Empty(Host.Errors);
     }
 
