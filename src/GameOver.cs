@@ -64,7 +64,9 @@ public class GameOver : MonoBehaviour
             PlayerManager.instance.healthPoint = PlayerManager.instance.maxHealthPoint;
             fade.color = new Color(fade.color.r, fade.color.g, fade.color.b, 0);
             for (int i = 0; i < transform.childCount; i++)
+            {
                 transform.GetChild(i).gameObject.SetActive(transform.GetChild(i) == fade.transform);
+            }
             gameObject.SetActive(false);
         }
 
