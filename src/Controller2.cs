@@ -685,7 +685,7 @@ public class Controller2 : MonoBehaviour
                     spear.GetComponentInChildren<Spear>().spearOriginal = selectedSpear;
                     spear.GetComponentInChildren<Spear>().isThrown = true;
                     spear.GetComponentInChildren<Spear>().canDamage(true);
-                    spear.GetComponentInChildren<Spear>().rb = spear.AddComponent<Rigidbody>() as Rigidbody;
+                    spear.GetComponentInChildren<Spear>().rb = spear.AddComponent<Rigidbody>();
                     spear.GetComponentInChildren<Spear>().rb.velocity = Camera.main.transform.TransformDirection(Vector3.forward) * 30;
                     spear.GetComponentInChildren<MeshRenderer>().material.SetFloat("_DissolveFactor", 0); //Fix bug apparition mesh au lancé a cause du dissolve
                     break;
@@ -695,7 +695,7 @@ public class Controller2 : MonoBehaviour
                     spear1.GetComponentInChildren<Spear>().spearOriginal = selectedSpear;
                     spear1.GetComponentInChildren<Spear>().isThrown = true;
                     spear1.GetComponentInChildren<Spear>().canDamage(true);
-                    spear1.GetComponentInChildren<Spear>().rb = spear1.AddComponent<Rigidbody>() as Rigidbody;
+                    spear1.GetComponentInChildren<Spear>().rb = spear1.AddComponent<Rigidbody>();
                     spear1.GetComponentInChildren<Spear>().rb.velocity = Camera.main.transform.TransformDirection(Vector3.forward) * 30;
                     spear1.GetComponentInChildren<MeshRenderer>().material.SetFloat("_DissolveFactor", 0);
                     break;
@@ -705,7 +705,7 @@ public class Controller2 : MonoBehaviour
                     spear2.GetComponentInChildren<Spear>().spearOriginal = selectedSpear;
                     spear2.GetComponentInChildren<Spear>().isThrown = true;
                     spear2.GetComponentInChildren<Spear>().canDamage(true);
-                    spear2.GetComponentInChildren<Spear>().rb = spear2.transform.GetChild(0).gameObject.AddComponent<Rigidbody>() as Rigidbody;
+                    spear2.GetComponentInChildren<Spear>().rb = spear2.transform.GetChild(0).gameObject.AddComponent<Rigidbody>();
                     spear2.GetComponentInChildren<Spear>().rb.velocity = Camera.main.transform.TransformDirection(Vector3.forward) * 30;
                     spear2.GetComponentInChildren<MeshRenderer>().material.SetFloat("_DissolveFactor", 0);
                     break;
@@ -715,7 +715,7 @@ public class Controller2 : MonoBehaviour
                     spear3.GetComponentInChildren<Spear>().spearOriginal = selectedSpear;
                     spear3.GetComponentInChildren<Spear>().isThrown = true;
                     spear3.GetComponentInChildren<Spear>().canDamage(true);
-                    spear3.GetComponentInChildren<Spear>().rb = spear3.AddComponent<Rigidbody>() as Rigidbody;
+                    spear3.GetComponentInChildren<Spear>().rb = spear3.AddComponent<Rigidbody>();
                     spear3.GetComponentInChildren<Spear>().rb.velocity = Camera.main.transform.TransformDirection(Vector3.forward) * 30;
                     spear3.GetComponentInChildren<MeshRenderer>().material.SetFloat("_DissolveFactor", 0);
                     break;
@@ -725,7 +725,7 @@ public class Controller2 : MonoBehaviour
                     spear4.GetComponentInChildren<Spear>().spearOriginal = selectedSpear;
                     spear4.GetComponentInChildren<Spear>().isThrown = true;
                     spear4.GetComponentInChildren<Spear>().canDamage(true);
-                    spear4.GetComponentInChildren<Spear>().rb = spear4.AddComponent<Rigidbody>() as Rigidbody;
+                    spear4.GetComponentInChildren<Spear>().rb = spear4.AddComponent<Rigidbody>();
                     spear4.GetComponentInChildren<Spear>().rb.velocity = Camera.main.transform.TransformDirection(Vector3.forward) * 30;
                     spear4.GetComponentInChildren<MeshRenderer>().material.SetFloat("_DissolveFactor", 0);
                     break;

@@ -125,7 +125,7 @@ public class TutoScript : MonoBehaviour
     }
     private void Update_LookTuto()
     {
-        GameObject.FindGameObjectWithTag("Player").GetComponent<Controller2>().GetComponent<Controller2>().state = Controller2.PlayerState.IDLE;
+        GameObject.FindGameObjectWithTag("Player").GetComponent<Controller2>().state = Controller2.PlayerState.IDLE;
 
         RaycastHit hit;
         if (Physics.Raycast(new Ray(Camera.main.transform.position, Camera.main.transform.forward), out hit))
