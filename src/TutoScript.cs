@@ -195,11 +195,11 @@ public class TutoScript : MonoBehaviour
     {
         if (Input.GetKeyDown(Controller2.Controls.left))
         {
-            z = true;
+            q = true;
         }
         if (Input.GetKeyDown(Controller2.Controls.up))
         {
-            q = true;
+            z = true;
         }
         if (Input.GetKeyDown(Controller2.Controls.down))
         {
