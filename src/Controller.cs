@@ -195,13 +195,13 @@ public class Controller : MonoBehaviour
     }
 
     switch (state) {
-      case (PlayerState.ATTACK):
+      case PlayerState.ATTACK:
         Attack();
         break;
-      case (PlayerState.AIMING):
+      case PlayerState.AIMING:
         Aiming();
         break;
-      case (PlayerState.SPELL):
+      case PlayerState.SPELL:
         Spell();
         break;
     }
@@ -342,7 +342,7 @@ public class Controller : MonoBehaviour
   void StepClimb() {
     if (Physics.Raycast(stepRayLower.transform.position, transform.TransformDirection(Vector3.forward), out RaycastHit hit, 0.01f)) { 
       if (!Physics.Raycast(stepRayUpper.transform.position, transform.TransformDirection(Vector3.forward), 0.01f) && hit.normal.y != 0f) { 
-        rb.position -= new Vector3(0f, -stepSmooth, 0f); 
+        rb.position += new Vector3(0f, stepSmooth, 0f); 
       } 
     }
 
@@ -445,7 +445,7 @@ public class Controller : MonoBehaviour
       Vector3 lookDirection = Camera.main.transform.forward * 50;
       lookDirection.y = 0f;
       Quaternion targetRotation = Quaternion.LookRotation(lookDirection);
-      transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, 0.500f);
+      transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, 0.5f);
     }
 
     if (Input.GetKeyUp(Controls.spell)) {
@@ -470,7 +470,7 @@ public class Controller : MonoBehaviour
     Vector3 rotToCam = Camera.main.transform.forward * 50;
     rotToCam.y = 0f;
     Quaternion targetRotation = Quaternion.LookRotation(rotToCam);
-    transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, 0.500f);
+    transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, 0.5f);
 
     if (Input.GetKeyDown(Controls.attack) && spearReady) {
       GameObject O_Spear1 = Instantiate(selectedSpear, spawnPointShot.transform.position, Camera.main.transform.rotation);

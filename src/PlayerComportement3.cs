@@ -268,7 +268,7 @@ public class PlayerComportement3 : MonoBehaviour
 
                 if (triggerTimer[0] || triggerTimer[1] || triggerTimer[2]) timerDoubleTap += Time.deltaTime;
 
-                if ((timerDoubleTap > 0.3f || Input.GetKeyDown(KeyCode.Z)))
+                if (timerDoubleTap > 0.3f || Input.GetKeyDown(KeyCode.Z))
                 {
                     triggerTimer[0] = false;
                     triggerTimer[1] = false;

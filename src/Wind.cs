@@ -19,7 +19,7 @@ public class Wind : Spell
         playerController.activeSpellMaxCooldown = maxCooldown;
         // Random.Range's int upper bound is exclusive, so any clip can play; windBall must not be
         // empty.
-        transform.parent.parent.GetComponent<AudioSource>().PlayOneShot(AudioManager.instance.windBall[Random.Range(0, AudioManager.instance.windBall.Length)], 0.3F);
+        transform.parent.parent.GetComponent<AudioSource>().PlayOneShot(AudioManager.instance.windBall[Random.Range(0, AudioManager.instance.windBall.Length)], 0.3f);
         return true;
     }
 

@@ -23,7 +23,7 @@ public class WindPivot : MonoBehaviour
             timer += Time.deltaTime;
             for (int i = 0; i < bridge.Length; i++)
             {
-                bridge[i].transform.Rotate(Vector3.up, Time.deltaTime * 90 / (3));
+                bridge[i].transform.Rotate(Vector3.up, Time.deltaTime * 90 / 3);
             }
             if (timer >= 1)
                 transform.Rotate(Vector3.right, Time.deltaTime * angleSpeed / timer);
