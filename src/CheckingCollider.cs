@@ -10,7 +10,7 @@ public class CheckingCollider : MonoBehaviour
     {
         if (other.CompareTag("Player") && gameObject.name == "DetectionRange")
         {
-            Vector3 direction = (Vector3.Normalize(other.transform.position - transform.position));
+            Vector3 direction = Vector3.Normalize(other.transform.position - transform.position);
             RaycastHit hit;
             // The ray stops at the first collider it meets, so a wall between enemy and player
             // blocks the sighting.
@@ -33,7 +33,7 @@ public class CheckingCollider : MonoBehaviour
         
         if (other.CompareTag("Player") && gameObject.name == "DetectionRange")
         {
-            Vector3 direction = (Vector3.Normalize(other.transform.position - transform.position));
+            Vector3 direction = Vector3.Normalize(other.transform.position - transform.position);
             RaycastHit hit;
             if (Physics.Raycast(new Ray(transform.position, direction), out hit))
             {

@@ -151,10 +151,10 @@ public class PlayerManager : MonoBehaviour
 
     public void InstantiateHealFX()
     {
-        Vector3 pos = transform.GetChild(2).transform.position;
+        Vector3 pos = transform.GetChild(2).position;
         pos.y += 1;
 
-        Destroy(Instantiate(HealFX, pos, Quaternion.identity, transform.GetChild(2).transform), 2);
+        Destroy(Instantiate(HealFX, pos, Quaternion.identity, transform.GetChild(2)), 2);
     }
 
     public void ChangeSpellUI()

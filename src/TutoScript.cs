@@ -176,7 +176,7 @@ public class TutoScript : MonoBehaviour
         {
             Destroy(this);
             UI.SetActive(false);
-            tutoObject.transform.Find("MoveTuto").transform.GetChild(0).gameObject.SetActive(true);
+            tutoObject.transform.Find("MoveTuto").GetChild(0).gameObject.SetActive(true);
             GameObject.FindGameObjectWithTag("Player").GetComponent<Controller2>().enabled = true;
         }
 
